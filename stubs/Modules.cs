@@ -1,0 +1,47 @@
+// A plain stand-in for the Unity engine's modules and TextMesh Pro, not the engine: what the game's scripts call of them.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+
+namespace UnityEngine.SceneManagement
+{
+    public static class SceneManager
+    {
+        public static void LoadScene(int sceneBuildIndex)
+        {
+            foreach (GameObject go in Engine.Objects.Where(o => o.transform.parent == null).ToList())
+                Object.Destroy(go);
+            Engine.Coroutines.Clear();
+            Engine.Scenes[sceneBuildIndex]();
+            Engine.Objects.Where(o => o.transform.parent == null).ToList().ForEach(Engine.Awake);
+        }
+    }
+}
+
+namespace UnityEngine.Audio
+{
+    public class AudioMixerGroup : Object
+    {
+    }
+}
+
+namespace UnityEngine.Events
+{
+    public class UnityEvent
+    {
+        readonly List<Action> Listeners = new List<Action>();
+
+        public void AddListener(Action call) => Listeners.Add(call);
+
+        public void Invoke() => Listeners.ForEach(call => call());
+    }
+}
+
+namespace TMPro
+{
+    public class TextMeshProUGUI : UnityEngine.Behaviour
+    {
+        public string text;
+    }
+}
