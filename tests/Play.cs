@@ -22,6 +22,13 @@ static class Play
 
     public static T Find<T>() where T : Object => Object.FindObjectOfType<T>();
 
+    public static GameController ToCritique()
+    {
+        Load(1);
+        Run("wait 55.3");
+        return Find<GameController>();
+    }
+
     public static void Run(params string[] commands)
     {
         foreach (string command in commands)

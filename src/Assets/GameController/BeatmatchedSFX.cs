@@ -70,6 +70,8 @@ public class BeatmatchedSFX : MonoBehaviour
             double SongTimestamp = SFXTimestamps[CurrentTimestampIndex];
 
             double UntilScheduled = SongTimestamp - MusicTime;
+            if (UntilScheduled < 0)
+                UntilScheduled += MusicLength;
             double ScheduledStart = AudioSettings.dspTime + UntilScheduled;
 
             SFXSource.clip = SFX.Hmms[Random.Range(0, SFX.Hmms.Length)];
