@@ -18,22 +18,12 @@ public class AudioClip : Object
 
     internal double Length => (double)samples / frequency;
 
-    public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
-    {
-        return new AudioClip { name = name, Data = new float[lengthSamples * channels], channels = channels, frequency = frequency };
-    }
+    public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream) =>
+        new AudioClip { name = name, Data = new float[lengthSamples * channels], channels = channels, frequency = frequency };
 
-    public bool GetData(float[] data, int offsetSamples)
-    {
-        Array.Copy(Data, offsetSamples * channels, data, 0, data.Length);
-        return true;
-    }
+    public void GetData(float[] data, int offsetSamples) => Array.Copy(Data, offsetSamples * channels, data, 0, data.Length);
 
-    public bool SetData(float[] data, int offsetSamples)
-    {
-        Array.Copy(data, 0, Data, offsetSamples * channels, data.Length);
-        return true;
-    }
+    public void SetData(float[] data, int offsetSamples) => Array.Copy(data, 0, Data, offsetSamples * channels, data.Length);
 
     public bool LoadAudioData() => true;
 

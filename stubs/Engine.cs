@@ -26,19 +26,14 @@ public class Object
 
     public static void Destroy(Object o)
     {
-        if (o is Component c)
-        {
+        if (o is Component c && c.gameObject.Components.Remove(c))
             c.Destroyed = true;
-            c.gameObject.Components.Remove(c);
-        }
-        else if (o is GameObject go && go)
+        else if (o is GameObject go && Engine.Objects.Remove(go))
         {
-            foreach (Transform child in go.transform.Children.ToList())
-                Destroy(child.gameObject);
+            go.transform.Children.ToList().ForEach(t => Destroy(t.gameObject));
             go.transform.SetParent(null);
             go.Components.ForEach(x => x.Destroyed = true);
             go.Destroyed = true;
-            Engine.Objects.Remove(go);
         }
     }
 
@@ -202,17 +197,11 @@ public class MonoBehaviour : Behaviour
     public static void print(object message) => Console.WriteLine(message ?? "Null");
 }
 
-public class Coroutine
+public class Coroutine(MonoBehaviour owner, IEnumerator routine)
 {
-    internal readonly MonoBehaviour Owner;
+    internal readonly MonoBehaviour Owner = owner;
     internal float Wait;
-    readonly Stack<IEnumerator> Routines = new Stack<IEnumerator>();
-
-    internal Coroutine(MonoBehaviour owner, IEnumerator routine)
-    {
-        Owner = owner;
-        Routines.Push(routine);
-    }
+    readonly Stack<IEnumerator> Routines = new Stack<IEnumerator>(new[] { routine });
 
     // Runs to the next yield; false when the coroutine has ended.
     internal bool Step()
@@ -238,14 +227,9 @@ public class WaitForEndOfFrame
 {
 }
 
-public class WaitForSeconds
+public class WaitForSeconds(float seconds)
 {
-    internal readonly float Seconds;
-
-    public WaitForSeconds(float seconds)
-    {
-        Seconds = seconds;
-    }
+    internal readonly float Seconds = seconds;
 }
 
 public static class Time
@@ -279,17 +263,11 @@ public static class Engine
             Send(b, "Start");
         }
         foreach (MonoBehaviour b in Live<MonoBehaviour>().Where(b => b.Started))
-        {
             if (b && b.enabled && b.gameObject.activeInHierarchy)
                 Send(b, "Update");
-        }
         foreach (Coroutine c in waiting)
-        {
-            if (!c.Owner || !c.Owner.gameObject.activeInHierarchy)
+            if (!c.Owner || !c.Owner.gameObject.activeInHierarchy || (c.Wait -= deltaTime) <= 0.0001f && !c.Step())
                 Coroutines.Remove(c);
-            else if ((c.Wait -= deltaTime) <= 0.0001f && !c.Step())
-                Coroutines.Remove(c);
-        }
         foreach (Animator a in Live<Animator>())
             a.Advance(deltaTime);
         Input.EndFrame();
@@ -322,9 +300,7 @@ public static class Engine
     internal static void Awake(GameObject go)
     {
         foreach (AudioSource s in go.transform.GetComponentsInChildren<AudioSource>())
-        {
             if (s.clip != null && s.enabled && s.gameObject.activeInHierarchy)
                 s.Play();
-        }
     }
 }

@@ -1,5 +1,5 @@
-// A plain stand-in for the Unity engine, not the engine: the 2D physics, input and camera that the game's scripts rest on.
-// Every 2D collider is a box of its size at its position; bodies move only where a joint takes them.
+// A plain stand-in for the Unity engine, not the engine: 2D physics, input and camera. Every 2D collider is a box
+// of its size at its position; bodies move only where a joint takes them.
 using System.Collections.Generic;
 using System.Linq;
 
@@ -12,9 +12,7 @@ public class Collider2D : Behaviour
 
     public Bounds bounds => new Bounds(transform.position, size);
 
-    internal Rigidbody2D Body => Up(transform);
-
-    static Rigidbody2D Up(Transform t) => t == null ? null : t.gameObject.GetComponent<Rigidbody2D>() ?? Up(t.parent);
+    internal Rigidbody2D Body => transform.root.GetComponent<Rigidbody2D>();
 }
 
 public class BoxCollider2D : Collider2D
