@@ -1,4 +1,4 @@
-// The player's part: each typed command moves the input, runs frames of 1/30 s, or prints what a player sees and hears.
+// The player's commands: input, frames of 1/30 s, and what a player sees and hears.
 using System;
 using TMPro;
 using UnityEngine;
@@ -6,12 +6,11 @@ using UnityEngine;
 public static class Commands
 {
     public const float FrameTime = 1.0f / 30.0f;
-    const string Usage = "usage: wait S | mouse X Y | down | up | key A|D S | look";
 
     public static void Run(string line)
     {
         string[] w = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
-        float a = 0.0f, b = 0.0f;
+        float a, b;
         switch (w.Length == 0 ? "" : w[0])
         {
             case "wait" when w.Length == 2 && float.TryParse(w[1], out a):
@@ -35,12 +34,11 @@ public static class Commands
                 Look();
                 break;
             default:
-                Console.WriteLine(Usage);
+                Console.WriteLine("usage: wait S | mouse X Y | down | up | key A|D S | look");
                 break;
         }
     }
 
-    // At least one frame, and none once the game has quit.
     public static void Frames(float seconds)
     {
         for (int i = 0; i < Math.Max(1, (int)Math.Round(seconds / FrameTime)) && !Engine.QuitRequested; i++)

@@ -1,5 +1,4 @@
-// The host's part of the game: Unity keeps the menu and game scenes as files, which are not written here.
-// These build them in code with blank placeholder art (a sprite is a size, a clip is silent samples).
+// The menu and game scenes, built in code with blank placeholder art (a sprite is a size, a clip is silent samples).
 using System;
 using System.Linq;
 using FlatKit;
@@ -87,11 +86,10 @@ public static class Scenes
         game.LeftLeg.SetActive(false);
         SpriteRenderer fade = Show("BlackFade", 0, 0, rig, 14, 10);
         fade.gameObject.tag = "BlackFade";
-        fade.color = Color.black;
+        fade.color = new Color(0, 0, 0);
         game.Critique = Show("Critique", 0, -4, rig, 6, 1).gameObject;
-        Add<TextMeshProUGUI>("CritiqueText", 0, 0, game.Critique.transform).text = "The critic looks: pan with A and D";
         ReviewDoer paper = Show("ReviewPaper", 0, 0, rig, 8, 6, typeof(ReviewDoer)).GetComponent<ReviewDoer>();
-        paper.Texts = new[] { "A bold vision, boldly balanced.", "The critic has seen better. And worse.", "A triumph of parts over whole." };
+        paper.Texts = new[] { "Bold.", "Seen better.", "A triumph." };
         Add<TextMeshProUGUI>("ReviewText", 0, 0, paper.transform);
         paper.gameObject.SetActive(false);
         SpriteButton review = Button("Review", 5, -4, rig);
@@ -130,7 +128,7 @@ public static class Scenes
         return box;
     }
 
-    static Sprite Art(string name, float width, float height) => new Sprite { name = name, bounds = new Bounds(Vector3.zero, new Vector3(width, height, 0)) };
+    static Sprite Art(string name, float width, float height) => new Sprite { name = name, bounds = new Bounds(new Vector3(), new Vector3(width, height, 0)) };
 
     static AudioClip Silence(string name, float seconds) => AudioClip.Create(name, (int)(seconds * 1000), 1, 1000, false);
 

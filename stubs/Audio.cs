@@ -1,5 +1,4 @@
-// A plain stand-in for the Unity engine, not the engine: audio sources keep the clock and the state that the
-// game's scripts read; no sound is sent to a device.
+// A plain stand-in for the Unity engine, not the engine: audio clips and the sources' clocks; nothing is heard.
 using System;
 
 namespace UnityEngine;
@@ -83,7 +82,6 @@ public class AudioSource : Behaviour
         }
     }
 
-    // What is heard now, and how far into it.
     internal AudioClip Heard => ClipPlays ? clip : ShotPlays ? Shot : null;
 
     internal double HeardTime => ClipPlays ? (double)timeSamples / clip.frequency : Now - ShotStart;

@@ -1,5 +1,4 @@
-// A plain stand-in for the Unity engine, not the engine: the scene of objects, their components,
-// the frames and the coroutines that the game's scripts call, and the few calls its host makes.
+// A plain stand-in for the Unity engine, not the engine: the scene, components, frames and coroutines.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -21,8 +20,6 @@ public class Object
     public static bool operator !=(Object a, Object b) => !(a == b);
 
     public override string ToString() => name + " (" + GetType().FullName + ")";
-
-    internal Object Copy() => (Object)MemberwiseClone();
 
     public static void Destroy(Object o)
     {
@@ -53,7 +50,7 @@ public class Object
         go.transform.localPosition = original.transform.localPosition;
         foreach (Component c in original.Components.Where(c => !(c is Transform)))
         {
-            Component copy = (Component)c.Copy();
+            Component copy = (Component)c.MemberwiseClone();
             copy.gameObject = go;
             if (copy is MonoBehaviour m)
                 m.Started = false;
@@ -135,7 +132,6 @@ public class Component : Object
     public T[] GetComponentsInChildren<T>() => transform.Tree().SelectMany(t => t.gameObject.Components.OfType<T>()).ToArray();
 }
 
-// Translation only: a position relative to the parent.
 public class Transform : Component
 {
     public Vector3 localPosition;
@@ -203,7 +199,6 @@ public class Coroutine(MonoBehaviour owner, IEnumerator routine)
     internal float Wait;
     readonly Stack<IEnumerator> Routines = new Stack<IEnumerator>(new[] { routine });
 
-    // Runs to the next yield; false when the coroutine has ended.
     internal bool Step()
     {
         while (Routines.Count > 0)
@@ -242,7 +237,7 @@ public static class Application
     public static void Quit() => Engine.QuitRequested = true;
 }
 
-// What the host calls: the scenes it registers, and one frame at a time.
+// The host's calls.
 public static class Engine
 {
     public static readonly List<GameObject> Objects = new List<GameObject>();
@@ -273,7 +268,6 @@ public static class Engine
         Input.EndFrame();
     }
 
-    // The components of active objects, and only the enabled ones where they can be switched off.
     internal static List<T> Live<T>(bool enabledOnly = true) => Objects.Where(o => o.activeInHierarchy)
         .SelectMany(o => o.Components.OfType<T>())
         .Where(c => !enabledOnly || !(c is Behaviour b) || b.enabled).ToList();
@@ -296,7 +290,6 @@ public static class Engine
         Send(b, "OnDisable");
     }
 
-    // An object switched on: its sources that have a clip play on awake.
     internal static void Awake(GameObject go)
     {
         foreach (AudioSource s in go.transform.GetComponentsInChildren<AudioSource>())

@@ -1,4 +1,4 @@
-// A plain stand-in for the Unity engine, not the engine: the plain value types and maths that the game's scripts call.
+// A plain stand-in for the Unity engine, not the engine: value types and maths.
 namespace UnityEngine;
 
 public struct Vector2
@@ -28,8 +28,6 @@ public struct Vector3
         this.y = y;
         this.z = z;
     }
-
-    public static Vector3 zero => new Vector3(0.0f, 0.0f, 0.0f);
 
     public static Vector3 forward => new Vector3(0.0f, 0.0f, 1.0f);
 
@@ -62,7 +60,6 @@ public struct Color
     }
 
     public static Color white => new Color(1.0f, 1.0f, 1.0f);
-    public static Color black => new Color(0.0f, 0.0f, 0.0f);
     public static Color red => new Color(1.0f, 0.0f, 0.0f);
     public static Color green => new Color(0.0f, 1.0f, 0.0f);
     public static Color blue => new Color(0.0f, 0.0f, 1.0f);
@@ -123,6 +120,5 @@ public static class Random
 
     public static float Range(float min, float max) => min + (max - min) * value;
 
-    // From 0 to 1, both taken in.
     public static float value => Generator.Next(16777217) / 16777216.0f;
 }

@@ -1,8 +1,7 @@
-// A plain stand-in for the Unity engine's modules and TextMesh Pro, not the engine: what the game's scripts call of them.
+// A plain stand-in for the Unity engine's modules and TextMesh Pro, not the engine.
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using UnityEngine;
 
 namespace UnityEngine.SceneManagement
 {

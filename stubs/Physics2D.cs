@@ -1,5 +1,4 @@
-// A plain stand-in for the Unity engine, not the engine: 2D physics, input and camera. Every 2D collider is a box
-// of its size at its position; bodies move only where a joint takes them.
+// A plain stand-in for the Unity engine, not the engine: 2D physics (each collider a box), input and camera.
 using System.Collections.Generic;
 using System.Linq;
 
@@ -63,7 +62,7 @@ public static class Physics2D
         foreach (Collider2D c in Engine.Live<Collider2D>().Where(c => (layerMask & 1 << c.gameObject.layer) != 0))
         {
             float d = (c.transform.position.z - ray.origin.z) / ray.direction.z;
-            if (d >= 0.0f && d <= distance && d < hit.distance && Overlap(c.bounds, new Bounds(ray.GetPoint(d), Vector3.zero)))
+            if (d >= 0.0f && d <= distance && d < hit.distance && Overlap(c.bounds, new Bounds(ray.GetPoint(d), new Vector3())))
                 hit = new RaycastHit2D { collider = c, distance = d };
         }
         return hit;
@@ -104,16 +103,16 @@ public static class Physics2D
             }
             else
             {
-                Vector2 va = Velocity(a), vb = Velocity(b);
-                Engine.SendMessage(a.gameObject, "OnCollisionEnter2D", new Collision2D { relativeVelocity = new Vector2(va.x - vb.x, va.y - vb.y) });
-                Engine.SendMessage(b.gameObject, "OnCollisionEnter2D", new Collision2D { relativeVelocity = new Vector2(vb.x - va.x, vb.y - va.y) });
+                Vector3 v = (Vector3)Velocity(a) - Velocity(b);
+                Engine.SendMessage(a.gameObject, "OnCollisionEnter2D", new Collision2D { relativeVelocity = v });
+                Engine.SendMessage(b.gameObject, "OnCollisionEnter2D", new Collision2D { relativeVelocity = v * -1.0f });
             }
         }
         Touching = now;
     }
 }
 
-// An orthographic camera of 800 x 600 pixels that sees 10 world units high.
+// 800 x 600 pixels, 10 world units high.
 public class Camera : Behaviour
 {
     const float Width = 800.0f, Height = 600.0f, Scale = 10.0f / Height;
@@ -137,7 +136,6 @@ public enum KeyCode
     D
 }
 
-// The host sets the mouse and the keys; the engine tells the scripts what changed in the frame.
 public static class Input
 {
     public static Vector3 mousePosition;

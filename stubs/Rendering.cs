@@ -1,5 +1,4 @@
-// A plain stand-in for the Unity engine and TextMesh Pro, not the engine: what the game's scripts set on
-// sprites, lights, materials, animators, texts and events. Nothing is drawn.
+// A plain stand-in for the Unity engine, not the engine: sprites, lights, animators and gizmos; nothing is drawn.
 using System;
 using System.Collections.Generic;
 
@@ -15,7 +14,7 @@ public class SpriteRenderer : Behaviour
     public Sprite sprite;
     public Color color = Color.white;
 
-    public Bounds bounds => new Bounds(transform.position, sprite ? sprite.bounds.size : Vector3.zero);
+    public Bounds bounds => new Bounds(transform.position, sprite ? sprite.bounds.size : new Vector3());
 }
 
 public class Light : Behaviour
@@ -31,7 +30,7 @@ public class Texture2D : Object
 {
 }
 
-// Plays the clip set for a trigger; while enabled, sends each event of the clip at its time as a message to its object.
+// Sends each event of the playing clip, at its time, to its object.
 public class Animator : Behaviour
 {
     public readonly Dictionary<string, (float time, string message)[]> Clips = new Dictionary<string, (float time, string message)[]>();
@@ -56,7 +55,6 @@ public class Animator : Behaviour
     }
 }
 
-// Editor drawing: draws nothing.
 public static class Gizmos
 {
     public static Color color;
