@@ -252,7 +252,7 @@ public static class Engine
         List<Coroutine> waiting = Coroutines.ToList();
         Physics2D.Simulate(deltaTime);
         Input.SendMouseMessages();
-        foreach (MonoBehaviour b in Live<MonoBehaviour>().Where(b => !b.Started))
+        foreach (MonoBehaviour b in Live<MonoBehaviour>().Where(b => !b.Started && b.enabled))
         {
             b.Started = true;
             Send(b, "Start");
