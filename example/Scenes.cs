@@ -92,10 +92,8 @@ public static class Scenes
         paper.Texts = new[] { "Bold.", "Seen better.", "A triumph." };
         Add<TextMeshProUGUI>("ReviewText", 0, 0, paper.transform);
         paper.gameObject.SetActive(false);
-        SpriteButton review = Button("Review", 5, -4, rig);
-        review.OnClicked.AddListener(game.GetComponent<AnimationScript>().ReviewStart);
-        review.OnClicked.AddListener(() => paper.gameObject.SetActive(true));
-        game.Review = review.gameObject;
+        Button("Review", 5, 0, game.Critique.transform).OnClicked.AddListener(game.GetComponent<AnimationScript>().ReviewStart);
+        game.Review = paper.gameObject;
         UvScroller water = Show("Water", 16, -4.5f, null, 60, 1, typeof(UvScroller)).GetComponent<UvScroller>();
         water.targetMaterial = new Material();
         water.speedX = 0.1f;

@@ -25,7 +25,7 @@ static class Play
     public static GameController ToCritique()
     {
         Load(1);
-        Run("wait 55.3");
+        Run("wait 57.3");
         return Find<GameController>();
     }
 

@@ -53,7 +53,7 @@ public class StartTests
     {
         Play.Load(1);
         GameController game = Play.Find<GameController>();
-        Play.Run("wait 22.9");
+        Play.Run("wait 24.9");
         Assert.Equal(0, game.CurrentStatue);
         Play.Run("wait 0.3");
         Statue next = game.StatueBases[1];
@@ -89,7 +89,7 @@ public class StartTests
         GameController game = Play.ToCritique();
         Play.Run("mouse 700 60", "down", "up", "wait 0");
         GameObject paper = Play.Named("ReviewPaper");
-        Assert.True(!game.Critique.activeSelf && !game.Review.activeSelf && paper.activeSelf);
+        Assert.True(!game.Critique.activeSelf && paper.activeSelf);
         Assert.Contains(paper.GetComponent<ReviewDoer>().Texts, t => t == paper.transform.GetComponentInChildren<TextMeshProUGUI>().text);
     }
 

@@ -121,7 +121,7 @@ public class GameController : MonoBehaviour
     {
         Critique.SetActive(false);
         print("Review");
-        Review.SetActive(false);
+        Review.SetActive(true);
     }
 
 
@@ -135,6 +135,7 @@ public class GameController : MonoBehaviour
 
         print("Start fade");
 
+        DoingMove = true;
         float timer = 0.0f;
         while(timer < 2.0f)
         {
