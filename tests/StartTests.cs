@@ -89,7 +89,7 @@ public class StartTests
         GameController game = Play.ToCritique();
         Play.Run("mouse 700 60", "down", "up", "wait 0");
         GameObject paper = Play.Named("ReviewPaper");
-        Assert.True(!game.Critique.activeSelf && paper.activeSelf);
+        Assert.True(!game.Critique.activeSelf && !Play.Named("Review").activeInHierarchy && paper.activeSelf);
         Assert.Contains(paper.GetComponent<ReviewDoer>().Texts, t => t == paper.transform.GetComponentInChildren<TextMeshProUGUI>().text);
     }
 
